@@ -1,0 +1,150 @@
+using System.Collections.Generic;
+using FParser.Parser;
+using FParser.Parser.Expressions;
+
+namespace FParser.Visualization
+{
+	/// <summary>
+	/// DotExporter takes a list of runtime expressions and outputs a string in the dot language.
+	/// Run Export() to get the complete dot string.
+	/// </summary>
+	public class DotExporter
+	{
+		private List<Expression> m_Expressions;
+		/// <summary>
+		/// The weight rises by 10 per chained node so later statements are pulled further along the
+		/// chain.
+		/// </summary>
+		private int weight = 8;
+		private int expCount = 0;
+		
+		public DotExporter(List<Expression> exps)
+		{
+			m_Expressions = exps;
+		}
+
+		/// <summary>
+		/// Creates a string representation of the dot lang
+		/// </summary>
+		/// <returns>dot string</returns>
+		public string Export()
+		{
+			// Nodes are numbered from a counter kept on the instance, so calling Export twice
+			// gives different names.
+			var res = i_Export(m_Expressions, "Root");
+			return "digraph { "+res +" } ";
+		}
+
+		private string i_Export(List<Expression> exps, string rootNode)
+		{
+			var res = "";
+			var prev = rootNode;
+
+			foreach (var exp in exps)
+			{
+				// Semicolons separate statements only and get no node in the chain.
+				if (exp.type == EnumExpressionType.SEMICOLON)
+					continue;
+				
+				this.weight+=10;
+				string obj = this.getNextObject();
+				res += prev + " -> " + obj +" [ weight= "+this.weight+" shape=triangle ]\n";
+				res += i_ExportExpression(exp, obj) + "\n";
+				// Each statement links to the next, drawing the program as one sequence from Root.
+				prev = obj;
+			}
+			return res;
+		}
+
+		private string getNextObject()
+		{
+			this.expCount++;
+			return "object" + this.expCount.ToString();
+		}
+
+		private string getLastObject()
+		{
+			return "object" + this.expCount.ToString();
+		}
+
+		private string i_ExportExpression(Expression exp, string obj)
+		{
+			var data = "";
+	
+			switch (exp.type) { 
+				case EnumExpressionType.ASSIGNMENT:
+					var objLeft = getNextObject();
+					var objRight = getNextObject();
+					data += obj + " [label = \"=\" shape=box] \n";
+					data += obj + " -> " + objLeft + " \n";
+					data += obj + " -> " + objRight + " \n";
+					data += i_ExportExpression(exp.left, objLeft) + "\n";
+					data += i_ExportExpression(exp.right, objRight) + "\n";
+					break;
+				case EnumExpressionType.TYPE:
+					data += dotApi_nodeLabel(obj, "$" + exp.data);
+					break;
+				case EnumExpressionType.CALL:
+					var exp1 = (CallExpression)exp;
+					data += dotApi_nodeLabel(obj,  exp1.Method +"()");
+					break;
+				case EnumExpressionType.METHOD:
+					var exp2 = (MethodExpression)exp;
+					data += dotApi_nodeLabel(obj, "function " +exp2.MethodName);
+					// The body is drawn as its own chain starting from a fresh node linked under
+					// the function node.
+					data += obj + "->" + i_Export(exp2.Content, getNextObject()); // Expressions
+					break;
+				case EnumExpressionType.STATIC_DATA:
+					data += dotApi_nodeLabel(obj, exp.data);
+					break;
+				case EnumExpressionType.IF:
+					var exp3 = (IfExpression)exp;
+					data += dotApi_nodeLabel(obj, "if");
+					data += obj + " -> " + i_Export(exp3.Content, getNextObject());
+					if (exp3.HasElse)
+					{
+						data += obj + " -> " + i_Export(exp3.ElseContent, getNextObject());
+					}
+
+					break;
+
+				case EnumExpressionType.SEMICOLON:
+					data+=dotApi_nodeLabel(obj,"Next Step");
+					break;
+				case EnumExpressionType.WHILE:
+					var exp4 = (WhileExpression)exp;
+					// This node name is taken but never used, leaving a gap in the numbering.
+					var objExp = getNextObject();
+					data += dotApi_nodeLabel(obj, "while");
+					data += obj + " -> " + i_Export(exp4.Content, getNextObject()) + "\n";
+					break;
+				case EnumExpressionType.OPERATION:
+					var exp5 = (OperationExpression)exp;
+					var objLeft2 = getNextObject();
+					var objRight2 = getNextObject();
+					// The operator enum value is shown as a character, so its numeric values must
+					// be the operator symbols' character codes.
+					data += obj + " [label = \""+((char)exp5.OpType)+"\"] \n";
+					data += obj + " -> " + objLeft2 + " \n";
+					data += obj + " -> " + objRight2 + " \n";
+					data += i_ExportExpression(exp.left, objLeft2) + "\n";
+					data += i_ExportExpression(exp.right, objRight2) + "\n";
+					break;
+				default:
+					// Expression types without a case produce plain text that is not valid dot
+					// syntax.
+					data += "undef";
+					break;
+
+			}
+
+			return data;
+		}
+
+		private string dotApi_nodeLabel(string node, string label)
+		{
+			return node + " [label=\"" + label + "\"] \n";
+		}
+	}
+}
