@@ -30,6 +30,7 @@ namespace FParser.Parser
         BOOLEAN,
         WHILE,
         BIND,
-        USE
+        USE,
+        INCDEC
     }
 }
