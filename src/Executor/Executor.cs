@@ -155,17 +155,16 @@ namespace FParser.Executor
 				case EnumExpressionType.CALL:
 					var cExp = (CallExpression)exp;
 					// When the call target is a variable, its current value is used as the method
-					// name and written back into the call expression, so later runs of the same
-					// call reuse that name.
-					if (cExp.Method == null && cExp.TypeExpression!=null) {
-						var mName = this.CastToValue(GetBaseType(cExp.TypeExpression));
-						cExp.Method = mName;
+					// name, read anew on each run.
+					var mName = cExp.Method;
+					if (mName == null && cExp.TypeExpression!=null) {
+						mName = this.CastToValue(GetBaseType(cExp.TypeExpression));
 					}
 
-					if (scope.Methods.Cache.ContainsKey(cExp.Method))
+					if (scope.Methods.Cache.ContainsKey(mName))
 					{
 						//Create Exec Instance to create delegate-callstack
-						Executor subScope = new Executor(scope.Methods[cExp.Method]);
+						Executor subScope = new Executor(scope.Methods[mName]);
 						int i=0;
 						foreach (var par in cExp.Parameters)
 						{
@@ -210,7 +209,7 @@ namespace FParser.Executor
 					{
 						// Script-defined methods take priority over library functions of the same
 						// name.
-						if (scope.Methods.ExtLibs.ContainsKey(cExp.Method))
+						if (scope.Methods.ExtLibs.ContainsKey(mName))
 						{
 							RuntimeScope subScope = new RuntimeScope();
 							int i = 0;
@@ -244,7 +243,7 @@ namespace FParser.Executor
 							}
 							subScope.Methods = this.scope.Methods;
 							// Call external Library
-							var res = scope.Methods.ExtLibs[cExp.Method].Invoke(subScope);
+							var res = scope.Methods.ExtLibs[mName].Invoke(subScope);
 			
 							return res;
 						}
@@ -267,19 +266,8 @@ namespace FParser.Executor
 					exec.sValue = data;
 					return exec;
 				case EnumExpressionType.IF:
-					bool finishExpressions = true;
 					var ifexp = (IfExpression)exp;
-					// All conditions must hold; the list acts as a logical AND of every
-					// comparison.
-					for(int i=0;i<ifexp.Expressions.Count;i++) {
-						var l = _runStep(ifexp.Expressions[i].left);
-						var r = _runStep(ifexp.Expressions[i].right);
-						var lv = this.CastToValue(l.sValue);
-						var rv = this.CastToValue(r.sValue);
-						if (!BooleanOperation.Compare(lv, rv, ifexp.Expressions[i].BoolOperator))
-							finishExpressions = false;
-					}
-					if (finishExpressions)
+					if (CheckBooleanExpressions(ifexp.Expressions, ifexp.OpList))
 						return ExecuteSub(true,ifexp.Content);
 					else
 						if (ifexp.HasElse)
@@ -293,12 +281,11 @@ namespace FParser.Executor
 					// inside the body are seen by the next check.
 					Executor subExec = new Executor(wileexp.Content);
 					subExec.Scope = this.scope;
-					// Only the first condition is tested; any further conditions and OpList are
-					// ignored here.
-					while(CheckBooleanExpression(wileexp.BoolExp[0])) {
-						// A return inside the loop body does not leave the loop, because the
-						// body's result is discarded.
-						subExec.Run();
+					while(CheckBooleanExpressions(wileexp.BoolExp, wileexp.OpList)) {
+						// A return inside the loop body leaves the loop and hands its value up.
+						var res = subExec.Run();
+						if (res != null)
+							return res;
 					}
 					return null;
 				case EnumExpressionType.BIND:
@@ -334,6 +321,23 @@ namespace FParser.Executor
 
 
 			return null;
+		}
+		/// <summary>
+		/// Checks the conditions left to right, joining condition i and i+1 with ops[i]; no
+		/// conditions count as true.
+		/// </summary>
+		private bool CheckBooleanExpressions(List<BooleanExpression> exps, List<EnumBooleanOperator> ops)
+		{
+			bool result = true;
+			for (int i = 0; i < exps.Count; i++)
+			{
+				bool next = CheckBooleanExpression(exps[i]);
+				if (i == 0 || ops[i - 1] == EnumBooleanOperator.BOOL_AND)
+					result = result && next;
+				else
+					result = result || next;
+			}
+			return result;
 		}
 		private bool CheckBooleanExpression(BooleanExpression exp)
 		{

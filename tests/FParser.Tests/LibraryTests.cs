@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using FParser.Runtime;
+using FParser.Runtime.Libraries.Array;
 using Xunit;
 
 namespace FParser.Tests
@@ -50,7 +52,7 @@ namespace FParser.Tests
         [Fact]
         public void CoreUsesFilesRunsProcessesAndExits()
         {
-            runner.Write("inc.fs", "function greet { echo(\"hello \", $1, \" \"); }");
+            runner.Write("inc.fs", "/* helper (greets) */\nfunction greet { echo(\"hello \", $1, \" \"); }");
             var result = runner.Run("use(\"inc.fs\");\ngreet(\"x\");\necho(process(\"true\"), process(\"false\"));\nexit();\necho(\"after\");");
             Assert.Equal("hello x 01", result.Output);
             Assert.Equal(0, result.ExitCode);
@@ -61,6 +63,20 @@ namespace FParser.Tests
         {
             var result = runner.Run("echo(trim(\"  hi \"), \".\", str_get(\"abc\", 1), str_set(\"abc\", 90, 1), ord(\"A\"), chr(66), str_concat(\"x\", \"y\"));");
             Assert.Equal("hi.baZc65Bxy", result.Output);
+        }
+
+        [Fact]
+        public void TypeEnumeratorReturnsEveryMemberInOrder()
+        {
+            var list = new BaseType("list");
+            foreach (var name in new[] { "a", "b", "c" })
+                list.ObjTypes.Add(name, new BaseType(name));
+            var enumerator = new TypeEnumerator(list);
+
+            Assert.Equal("a", enumerator.getNext().Name);
+            Assert.Equal("b", enumerator.getNext().Name);
+            Assert.Equal("c", enumerator.getNext().Name);
+            Assert.ThrowsAny<ArgumentOutOfRangeException>(() => enumerator.getNext());
         }
     }
 }

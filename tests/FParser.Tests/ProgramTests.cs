@@ -26,20 +26,22 @@ namespace FParser.Tests
         [Fact]
         public void FunctionsTakeArgumentsReturnAndRecurse()
         {
-            var result = runner.Run("function add { return $1 + $2; }\n" +
+            var result = runner.Run("function add { return $1 + $2; }\nfunction mul { return $1 * $2; }\n" +
+                "function apply { return $1($2, $3); }\n" +
                 "function fact { if ($1 <= 1) { return 1; } return $1 * fact($1 - 1); }\n" +
-                "echo(add(2, 3), \" \", fact(5));");
-            Assert.Equal("5 120", result.Output);
+                "function find { $i = 0; while ($i < 10) { $i = $i + 1; if ($i == 3) { return $i; } } return 99; }\n" +
+                "echo(add(2, 3), \" \", fact(5), \" \", find(), \" \", apply(\"add\", 3, 4), \" \", apply(\"mul\", 3, 4));");
+            Assert.Equal("5 120 3 7 12", result.Output);
         }
 
         [Fact]
         public void IfElseAndWhileCompare()
         {
-            var result = runner.Run("$i = 0;\nwhile ($i < 4) { $i = $i + 1; }\n" +
-                "if ($i == 4) { echo(\"eq \"); } else { echo(\"ne \"); }\n" +
-                "if ($i != 4) { echo(\"bad \"); } else { echo(\"else \"); }\n" +
-                "if ($i > 3) { echo(\"gt \"); }\nif ($i >= 5) { echo(\"bad \"); }\nif ($i <= 4) { echo(\"le \"); }\necho($i);");
-            Assert.Equal("eq else gt le 4", result.Output);
+            var result = runner.Run("$i = 0;\nwhile ($i < 5 and $i != 3) { $i = $i + 1; }\n" +
+                "if ($i == 3 or $i == 9) { echo(\"eq \"); } else { echo(\"ne \"); }\n" +
+                "if ($i != 3) { echo(\"bad \"); } else { echo(\"else \"); }\n" +
+                "if ($i > 2) { echo(\"gt \"); }\nif ($i >= 4) { echo(\"bad \"); }\nif ($i <= 3) { echo(\"le \"); }\necho($i);");
+            Assert.Equal("eq else gt le 3", result.Output);
         }
 
         [Fact]

@@ -18,7 +18,7 @@ namespace FParser.Parser.Expressions
 		}
 
 		/// <summary>
-		/// Only the first entry is checked by the executor, so a loop needs at least one condition.
+		/// Conditions checked in order on each pass.
 		/// </summary>
 		private List<BooleanExpression> boolExp;
 
@@ -29,7 +29,7 @@ namespace FParser.Parser.Expressions
 		}
 
 		/// <summary>
-		/// Operators meant to join several conditions; the executor does not read them.
+		/// Operators joining the conditions: OpList[i] joins BoolExp[i] and BoolExp[i+1].
 		/// </summary>
 		private List<EnumBooleanOperator> opList;
 

@@ -62,6 +62,8 @@ namespace FParser.Runtime.Libraries
                 {
                     StreamReader rd = new StreamReader(file);
                     String src = rd.ReadToEnd();
+                    // Block comments are stripped first, as Program does.
+                    src = new PreCompiler(src).Process();
 
                     Tokenizer tk = new Tokenizer(src);
                     List<Token> tokens = tk.Tokenize(true);

@@ -20,10 +20,8 @@ namespace FParser.Runtime.Libraries.Array
 
         public BaseType getNext()
         {
-            // The index is incremented before reading, so the first call returns the member at
-            // index 1 and the one at index 0 is never returned; reading past the end throws.
-            enumIndex++;
-            return type.ObjTypes.ElementAt<KeyValuePair<String, BaseType>>(enumIndex).Value; 
+            // Reads the member at the index, then moves on; reading past the end throws.
+            return type.ObjTypes.ElementAt<KeyValuePair<String, BaseType>>(enumIndex++).Value; 
         }
     }
 }
