@@ -33,8 +33,8 @@ namespace FParser
                     }
                 }
 
-                // Runs if either the source file or the file named by "-i" exists.
-                if (File.Exists(src_file) || (args_map.ContainsKey("-i") && File.Exists(args_map["-i"]))) {
+                // Runs if the file named by "-i" exists or, without "-i", the source file does.
+                if ((!args_map.ContainsKey("-i") && File.Exists(src_file)) || (args_map.ContainsKey("-i") && File.Exists(args_map["-i"]))) {
                     List<Expression> tokens = new List<Expression>();
                     // With "-i" the precompiled file replaces the source; the last argument is not
                     // read as a script.
@@ -45,6 +45,7 @@ namespace FParser
                     } else {
                         StreamReader rdr = new StreamReader(src_file);
                         String src = rdr.ReadToEnd();
+                        rdr.Close();
 
                         PreCompiler preCompiler = new PreCompiler(src);
                         // The precompiler runs before tokenizing, so the tokenizer only sees its

@@ -111,10 +111,11 @@ namespace FParser.Executor
 								exec.State.Result = EnumExecutionResult.INVALID_TYPE_ERROR;
 							return exec;
 						case EnumOperatorType.DIV:
-							// A zero right side throws DivideByZeroException here, since only the
-							// int parse is checked.
-							if (lintp && rintp)
+							// Dividing by zero is a runtime error of the script.
+							if (lintp && rintp && n != 0)
 								exec.sValue = GetAnonymousType((v / n).ToString());
+							else if (lintp && rintp)
+								exec.State.Result = EnumExecutionResult.RUNTIME_ERROR;
 							else
 								exec.State.Result = EnumExecutionResult.INVALID_TYPE_ERROR;
 							return exec;
@@ -491,8 +492,9 @@ namespace FParser.Executor
 					}
 				}
 				stype.Value = value;
-				// Setting a plain value drops any members the variable had before.
-				stype.ObjTypes.Clear();
+				// Setting a plain value drops any members the variable had before; the table may be
+				// shared with another variable, so it is replaced rather than cleared.
+				stype.ObjTypes = new Dictionary<string, BaseType>();
 			
 				foreach (var de in stype.BindMethods)
 				{

@@ -17,7 +17,7 @@ namespace FParser.Parser
         public String Process()
         {
 
-            Regex blockComments = new Regex(@"/\*([^*]|[\r\n]|(\*+([^*/]|[\r\n])))*\*+/");
+            Regex blockComments = new Regex(@"/\*([^*]|\*+[^*/])*\*+/");
             data = blockComments.Replace(data, "");
 
             return data;

@@ -227,12 +227,12 @@ namespace FParser.Parser
             {
                 Expression data = _parse();
 
-                // Running out of tokens before the closing brace ends the process. The message
-                // says "if" even here, inside a while.
+                // Running out of tokens before the closing brace ends the process with an error.
+                // The message says "if" even here, inside a while.
                 if(data == null)
                 {
                     Console.WriteLine("Expecting } at end of if statement.");
-                    Environment.Exit(0);
+                    Environment.Exit(-1);
                 }
 
                 if(data.type != EnumExpressionType.M_CLOSE)
@@ -291,7 +291,7 @@ namespace FParser.Parser
                 if(data == null)
                 {
                     Console.WriteLine("Expecting } at end of if statement.");
-                    Environment.Exit(0);
+                    Environment.Exit(-1);
                 }
 
                 if(data.type != EnumExpressionType.M_CLOSE)
@@ -314,7 +314,7 @@ namespace FParser.Parser
                     if(data == null)
                     {
                         Console.WriteLine("Expecting } at end of else.");
-                        Environment.Exit(0);
+                        Environment.Exit(-1);
                     }
                 
                     if(data.type != EnumExpressionType.M_CLOSE)
@@ -375,7 +375,7 @@ namespace FParser.Parser
                 if(data == null)
                 {
                     Console.WriteLine("Expecting } at end of method.");
-                    Environment.Exit(0);
+                    Environment.Exit(-1);
                 }
 
                 if(data.type != EnumExpressionType.M_CLOSE)
@@ -404,8 +404,7 @@ namespace FParser.Parser
             Expression left = leftType;
 
             Expression op = parseNext();
-            // Right-recursive: "$a = $b + $c" parses as $a = ($b + $c), and "1 - 2 - 3" as 1 - (2
-            // - 3).
+            // The right side is parsed first, so "$a = $b + $c" parses as $a = ($b + $c).
             Expression right = _parse();
 
             if(op.type == EnumExpressionType.ASSIGNMENT)
@@ -418,8 +417,20 @@ namespace FParser.Parser
                 // The operator's first character is cast straight to EnumOperatorType, so that
                 // enum's values must equal the operator characters.
                 EnumOperatorType operatorChar = (EnumOperatorType)(char)op.data[0]; //ugly, but works ;-)
-                OperationExpression expr = new OperationExpression(left, operatorChar, right);
-                return expr;
+                // The left operand joins the first operand on the right side, below every operator
+                // there that binds no tighter, so "1 - 2 - 3" is (1 - 2) - 3 and "2 * 3 + 4" is
+                // (2 * 3) + 4.
+                Expression parent = null, first = right;
+                while(first is OperationExpression && precedence(((OperationExpression)first).OpType) <= precedence(operatorChar))
+                {
+                    parent = first;
+                    first = first.left;
+                }
+                OperationExpression expr = new OperationExpression(left, operatorChar, first);
+                if(parent == null)
+                    return expr;
+                parent.left = expr;
+                return right;
             }
             else
             {
@@ -527,10 +538,11 @@ namespace FParser.Parser
                         else if(peek.tokenType == EnumTokenType.SBRACKET_OPEN)
                         {
                             forwardToken();
-                            // The index is parsed as a full statement, which consumes up to and
-                            // including the closing square bracket if that maps to a delimiter.
+                            // The index is parsed as a full statement, which stops before the
+                            // closing square bracket.
                             Expression arrayIndex = _parse();
                             te.ArrayIndex = arrayIndex;
+                            forwardToken(); //forward ']'
                         }
                         else
                         {
@@ -714,11 +726,12 @@ namespace FParser.Parser
 
         private Token nextToken()
         {
-            // Past the end it keeps returning END without moving, so repeated reads stay safe.
+            // Past the end it keeps returning END, and still moves on so that a rewind after it
+            // steps back to the end and not onto the last token.
             if(tokenPos < tokens.Count)
                 return tokens[tokenPos++];
-            else
-                return Token.END;
+            tokenPos++;
+            return Token.END;
         }
 
         /// <summary>
@@ -733,15 +746,27 @@ namespace FParser.Parser
             return exp;
         }
 
-        /// <summary>
-        /// Only works after a real token: at the end nextToken does not advance, yet the rewind
-        /// still moves tokenPos back.
-        /// </summary>
         private Token previewNext()
         {
             Token t = nextToken();
             rewindToken();
             return t;
+        }
+
+        /// <summary>
+        /// * and / bind tighter than + and -, which bind tighter than &amp;, then |.
+        /// </summary>
+        private static int precedence(EnumOperatorType op)
+        {
+            switch(op)
+            {
+                case EnumOperatorType.MULT:
+                case EnumOperatorType.DIV: return 3;
+                case EnumOperatorType.PLUS:
+                case EnumOperatorType.MINUS: return 2;
+                case EnumOperatorType.AND: return 1;
+                default: return 0;
+            }
         }
 
         private bool IsNumber(String data)

@@ -75,8 +75,8 @@ namespace FParser.Parser
                 {
                     sourcePos++;
                     // The closing quote is consumed but not stored; only the text between the
-                    // quotes becomes data.
-                    while(code[sourcePos] != '"')
+                    // quotes becomes data. A string left open runs to the end of the input.
+                    while(sourcePos < code.Length && code[sourcePos] != '"')
                     {
                         next.data += code[sourcePos];
                         sourcePos++;
@@ -110,7 +110,10 @@ namespace FParser.Parser
                     next.data += code[sourcePos];
             }
 
-            // Data running to the end of the input comes back with the default token type.
+            // Data running to the end of the input is DATA too; with no data left the default token
+            // type comes back.
+            if (next.data.Length > 0)
+                next.tokenType = EnumTokenType.DATA;
             return next;
         }
     }

@@ -19,10 +19,16 @@ namespace FParser.Tools
             // Serializing through BaseStream writes raw bytes; the StreamWriter's text encoding is
             // never used.
             System.IO.StreamWriter writer = new StreamWriter(fileName);
-            bformatter.Serialize(writer.BaseStream, expList);
+            try
+            {
+                bformatter.Serialize(writer.BaseStream, expList);
             
-            writer.Flush();
-            writer.Close();
+                writer.Flush();
+            }
+            finally
+            {
+                writer.Close();
+            }
         }
 
         public static List<Expression> DeserializeExpressions(string fileName)

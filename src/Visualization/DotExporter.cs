@@ -92,8 +92,9 @@ namespace FParser.Visualization
 					var exp2 = (MethodExpression)exp;
 					data += dotApi_nodeLabel(obj, "function " +exp2.MethodName);
 					// The body is drawn as its own chain starting from a fresh node linked under
-					// the function node.
-					data += obj + "->" + i_Export(exp2.Content, getNextObject()); // Expressions
+					// the function node, so an empty body still leaves a whole edge.
+					var body = getNextObject();
+					data += obj + "->" + body + "\n" + i_Export(exp2.Content, body); // Expressions
 					break;
 				case EnumExpressionType.STATIC_DATA:
 					data += dotApi_nodeLabel(obj, exp.data);
@@ -101,10 +102,12 @@ namespace FParser.Visualization
 				case EnumExpressionType.IF:
 					var exp3 = (IfExpression)exp;
 					data += dotApi_nodeLabel(obj, "if");
-					data += obj + " -> " + i_Export(exp3.Content, getNextObject());
+					var ifBody = getNextObject();
+					data += obj + " -> " + ifBody + "\n" + i_Export(exp3.Content, ifBody);
 					if (exp3.HasElse)
 					{
-						data += obj + " -> " + i_Export(exp3.ElseContent, getNextObject());
+						var elseBody = getNextObject();
+						data += obj + " -> " + elseBody + "\n" + i_Export(exp3.ElseContent, elseBody);
 					}
 
 					break;
@@ -117,7 +120,8 @@ namespace FParser.Visualization
 					// This node name is taken but never used, leaving a gap in the numbering.
 					var objExp = getNextObject();
 					data += dotApi_nodeLabel(obj, "while");
-					data += obj + " -> " + i_Export(exp4.Content, getNextObject()) + "\n";
+					var whileBody = getNextObject();
+					data += obj + " -> " + whileBody + "\n" + i_Export(exp4.Content, whileBody) + "\n";
 					break;
 				case EnumExpressionType.OPERATION:
 					var exp5 = (OperationExpression)exp;
@@ -144,7 +148,7 @@ namespace FParser.Visualization
 
 		private string dotApi_nodeLabel(string node, string label)
 		{
-			return node + " [label=\"" + label + "\"] \n";
+			return node + " [label=\"" + label.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"] \n";
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace FParser.Tests
@@ -21,6 +22,31 @@ namespace FParser.Tests
                 "echo($p.y, \" \", $p.x - 9, \" \", 6 * 7, \" \", 7 / 2, \" \", 6 & 3, \" \", 6 | 3, \" \", \"ab\" + \"cd\");");
             Assert.Equal("12 -2 42 3 2 7 abcd", result.Output);
             Assert.Equal(0, result.ExitCode);
+
+            // Operators join to the left, * and / first; a plain value set on a copy leaves the
+            // members of the original.
+            Assert.Equal("5 10 14 2 7", runner.Run("echo(10 - 3 - 2, \" \", 2 * 3 + 4, \" \", 2 + 3 * 4, \" \", 8 / 2 / 2, \" \");\n" +
+                "$p.x = 7;\n$q = $p;\n$q = 1;\necho($p.x);").Output);
+        }
+
+        [Fact]
+        public void ParsingReadsToTheEndOfTheScript()
+        {
+            Assert.Equal("after", runner.Run("$a[1] = 5;\necho(\"after\");").Output);
+            Assert.Equal("42", runner.Run("function show { echo($1); }\n$x bind show;\n$x = 42").Output);
+            Assert.Equal("a", runner.Run("echo(\"a\");\n/* open" + string.Concat(Enumerable.Repeat("\nline", 40))).Output);
+        }
+
+        [Theory]
+        [InlineData("while (1 == 1) { echo(1);", "Expecting } at end of if statement.\n")]
+        [InlineData("if (1 == 1) { echo(1);", "Expecting } at end of if statement.\n")]
+        [InlineData("if (1 == 1) { } else { echo(1);", "Expecting } at end of else.\n")]
+        [InlineData("function f { echo(1);", "Expecting } at end of method.\n")]
+        public void MissingClosingBraceFails(string script, string message)
+        {
+            var result = runner.Run(script);
+            Assert.Equal(message, result.Output);
+            Assert.NotEqual(0, result.ExitCode);
         }
 
         [Fact]
@@ -65,12 +91,18 @@ namespace FParser.Tests
             Assert.True(new FileInfo(Path.Combine(runner.Folder, "script.fpc")).Length > 0);
 
             Assert.Equal("x=8", runner.Start("-i=script.fpc").Output);
+
+            // Empty bodies still leave whole edges.
+            runner.Write("empty.fs", "function f { }\nif (1 == 1) { } else { }\nwhile (1 == 2) { }");
+            runner.Start("-dot=empty.dot empty.fs");
+            Assert.DoesNotMatch(@"->\s*\n", File.ReadAllText(Path.Combine(runner.Folder, "empty.dot")));
         }
 
         [Theory]
         [InlineData("nosuch();", "The method was not found\n")]
         [InlineData("$a = $zz + 1;", "The type zz was not found.\n")]
         [InlineData("$a = \"x\" - 1;", "The type you are using is not compatible with this operation\n")]
+        [InlineData("$a = 7 / 0;", "An undefined runtime error occured.\n")]
         public void RuntimeErrorPrintsItsMessageAndFails(string script, string message)
         {
             var result = runner.Run("echo(\"before \");\n" + script + "\necho(\"after\");");

@@ -44,6 +44,7 @@ namespace FParser.Runtime.Libraries
                     process.WaitForExit();
 
                     result.sValue = BaseType.CreateAnonymous(process.ExitCode.ToString());
+                    process.Dispose();
                 } catch (Exception) {
                     result.sValue = BaseType.CreateAnonymous("-1");
                 }
@@ -62,6 +63,7 @@ namespace FParser.Runtime.Libraries
                 {
                     StreamReader rd = new StreamReader(file);
                     String src = rd.ReadToEnd();
+                    rd.Close();
                     // Block comments are stripped first, as Program does.
                     src = new PreCompiler(src).Process();
 

@@ -172,8 +172,8 @@ namespace FParser.Runtime.Libraries
 
 		public FParser.Executor.ExecutionResult echo(FParser.Runtime.RuntimeScope scope) {
 			string v = "";
-			// Every parameter is printed in scope order; the "Array()" text for a parameter with
-			// members is never output or added to the result.
+			// Every parameter is printed in scope order; a parameter with members prints as
+			// "Array()".
 			foreach (var item in scope.Types.Cache.Keys) {
 				string value;
 				if (scope.Types.Cache[item].ObjTypes.Count > 0)
@@ -186,9 +186,9 @@ namespace FParser.Runtime.Libraries
 					// The two-character sequence backslash-n in script text becomes a real line
 					// break.
 					value = value.Replace("\\n", System.Environment.NewLine);
-					v += value;
-					Console.Write(value);
 				}
+				v += value;
+				Console.Write(value);
 			}
 			var res = new ExecutionResult();
 			res.sValue = Executor.Executor.GetAnonymousType(v);

@@ -68,6 +68,8 @@ namespace FParser.Runtime.Libraries
             // name.
             BaseType anon = BaseType.CreateAnonymous("");
 
+            // Threads started from a running thread add to the same list, so it is locked.
+            lock (threadList)
             foreach (ThreadMethodInfo threadInfo in threadList) {
                 // The index is 1-based, so the second thread running "work" becomes "work_2".
                 index++;
@@ -90,10 +92,16 @@ namespace FParser.Runtime.Libraries
             // The thread runs __method_thread, which receives threadInfo through Start.
             Thread thread = new Thread(__method_thread);
             threadInfo.methodName = method;
-            threadInfo.scope = scope;
+            // The thread gets its own method table, so a function defined on one side while the
+            // other looks one up does not race; its parameters are its own already.
+            threadInfo.scope = new RuntimeScope();
+            threadInfo.scope.Types = scope.Types;
+            threadInfo.scope.Methods.Cache = new Dictionary<string, List<Expression>>(scope.Methods.Cache);
+            threadInfo.scope.Methods.ExtLibs = scope.Methods.ExtLibs;
             threadInfo._thread = thread;
             // Added before Start so threadlist sees the thread even if it finishes at once.
-            threadList.Add(threadInfo);
+            lock (threadList)
+                threadList.Add(threadInfo);
             thread.Start(threadInfo);
         }
 
@@ -101,8 +109,8 @@ namespace FParser.Runtime.Libraries
         {
             ThreadMethodInfo info = (ThreadMethodInfo)data;
 
-            // The new executor shares the caller's scope, so the thread and the caller see the
-            // same variables.
+            // The new executor runs in the scope made for the thread, whose parameters are the
+            // caller's arguments.
             List<Expression> methodDef = info.scope.Methods[info.methodName];
             Executor.Executor exec = new Executor.Executor(methodDef);
             exec.Scope = info.scope;
