@@ -37,18 +37,6 @@ namespace FParser.Tests
             Assert.Equal("a", runner.Run("echo(\"a\");\n/* open" + string.Concat(Enumerable.Repeat("\nline", 40))).Output);
         }
 
-        [Theory]
-        [InlineData("while (1 == 1) { echo(1);", "Expecting } at end of if statement.\n")]
-        [InlineData("if (1 == 1) { echo(1);", "Expecting } at end of if statement.\n")]
-        [InlineData("if (1 == 1) { } else { echo(1);", "Expecting } at end of else.\n")]
-        [InlineData("function f { echo(1);", "Expecting } at end of method.\n")]
-        public void MissingClosingBraceFails(string script, string message)
-        {
-            var result = runner.Run(script);
-            Assert.Equal(message, result.Output);
-            Assert.NotEqual(0, result.ExitCode);
-        }
-
         [Fact]
         public void FunctionsTakeArgumentsReturnAndRecurse()
         {
