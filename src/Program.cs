@@ -34,7 +34,7 @@ namespace FParser
                 }
 
                 // Runs if the file named by "-i" exists or, without "-i", the source file does.
-                if ((!args_map.ContainsKey("-i") && File.Exists(src_file)) || (args_map.ContainsKey("-i") && File.Exists(args_map["-i"]))) {
+                if (args_map.ContainsKey("-i") ? File.Exists(args_map["-i"]) : File.Exists(src_file)) {
                     List<Expression> tokens = new List<Expression>();
                     // With "-i" the precompiled file replaces the source; the last argument is not
                     // read as a script.
