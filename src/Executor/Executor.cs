@@ -167,11 +167,10 @@ namespace FParser.Executor
 						//Create Exec Instance to create delegate-callstack
 						Executor subScope = new Executor(scope.Methods[mName]);
 						int i=0;
-						foreach (var par in cExp.Parameters)
+						foreach (var item in cExp.Parameters)
 						{
-							var item = par;
 							i++;
-							if (!(item.type == EnumExpressionType.STATIC_DATA))
+							if (item.type != EnumExpressionType.STATIC_DATA)
 							{
 								if (item.type == EnumExpressionType.TYPE)
 								{
@@ -214,11 +213,10 @@ namespace FParser.Executor
 						{
 							RuntimeScope subScope = new RuntimeScope();
 							int i = 0;
-							foreach (var par in cExp.Parameters)
+							foreach (var item in cExp.Parameters)
 							{
-								var item = par;
 								i++;
-								if (!(item.type == EnumExpressionType.STATIC_DATA))
+								if (item.type != EnumExpressionType.STATIC_DATA)
 								{
 									if (item.type == EnumExpressionType.TYPE)
 									{
@@ -277,12 +275,12 @@ namespace FParser.Executor
 					break;
 
 				case EnumExpressionType.WHILE:
-					var wileexp = (WhileExpression)exp;
+					var whileexp = (WhileExpression)exp;
 					// The loop body shares this scope, so changes to the condition's variables
 					// inside the body are seen by the next check.
-					Executor subExec = new Executor(wileexp.Content);
+					Executor subExec = new Executor(whileexp.Content);
 					subExec.Scope = this.scope;
-					while(CheckBooleanExpressions(wileexp.BoolExp, wileexp.OpList)) {
+					while(CheckBooleanExpressions(whileexp.BoolExp, whileexp.OpList)) {
 						// A return inside the loop body leaves the loop and hands its value up.
 						var res = subExec.Run();
 						if (res != null)
@@ -415,8 +413,7 @@ namespace FParser.Executor
 				
 				// Every existing node passed on the path has its value cleared, since a node
 				// holding children acts as an object.
-				foreach (var d in type.DepthList) {
-					var item = d;
+				foreach (var item in type.DepthList) {
 					if (stype.ObjTypes.ContainsKey(item))
 					{
 						stype = stype.ObjTypes[item];
@@ -435,9 +432,8 @@ namespace FParser.Executor
 				// show in both variables.
 				stype.ObjTypes = btype.ObjTypes;
 				
-				foreach (var de in stype.BindMethods)
+				foreach (var item in stype.BindMethods)
 				{
-					var item = de;
 					// Callbacks run with this executor's scope rather than _scope, so they resolve
 					// against the caller's methods.
 					CallDelegate(item, scope, stype);
@@ -450,9 +446,8 @@ namespace FParser.Executor
 
 				var current = cType;
 
-				foreach (var d in type.DepthList)
+				foreach (var item in type.DepthList)
 				{
-					var item = d;
 					var nItem = new BaseType();
 					nItem.Name = item;
 					current.ObjTypes.Add(item, nItem);
@@ -464,9 +459,8 @@ namespace FParser.Executor
 				_scope.Types.Cache.Add(cType.Name, cType);
 
 				// A newly created variable never has bindings yet, so this loop does not run.
-				foreach (var de in cType.BindMethods)
+				foreach (var item in cType.BindMethods)
 				{
-					var item= de;
 					CallDelegate(item, scope, cType);
 				}
 			}
@@ -477,8 +471,7 @@ namespace FParser.Executor
 			{
 				var stype = _scope.Types[type.data];
 				
-				foreach (var d in type.DepthList) {
-					var item = d;
+				foreach (var item in type.DepthList) {
 					if (stype.ObjTypes.ContainsKey(item)) {
 						stype = stype.ObjTypes[item];
 						stype.Value = null;
@@ -496,9 +489,8 @@ namespace FParser.Executor
 				// shared with another variable, so it is replaced rather than cleared.
 				stype.ObjTypes = new Dictionary<string, BaseType>();
 			
-				foreach (var de in stype.BindMethods)
+				foreach (var item in stype.BindMethods)
 				{
-					var item = de;
 					CallDelegate(item, scope, stype);
 				}
 				
@@ -510,9 +502,8 @@ namespace FParser.Executor
 
 				var current = cType;
 
-				foreach (var d in type.DepthList)
+				foreach (var item in type.DepthList)
 				{
-					var item = d;
 					var nItem = new BaseType();
 					nItem.Name = item;
 					current.ObjTypes.Add(item, nItem);
@@ -523,17 +514,16 @@ namespace FParser.Executor
 
 				_scope.Types.Cache.Add(cType.Name, cType);
 
-				foreach (var de in cType.BindMethods)
+				foreach (var item in cType.BindMethods)
 				{
-					var item = de;
 					CallDelegate(item, scope, cType);
 				}
 
 			}
 		}
 
-		private ExecutionResult CallDelegate(string m_Delegate,RuntimeScope scope, BaseType btype) {
-			if (scope.Methods.Cache.ContainsKey(m_Delegate))
+		private ExecutionResult CallDelegate(string delegateName,RuntimeScope scope, BaseType btype) {
+			if (scope.Methods.Cache.ContainsKey(delegateName))
 			{
 				var dScope = new RuntimeScope();
 				dScope.Methods = scope.Methods;
@@ -544,7 +534,7 @@ namespace FParser.Executor
 				// The callback receives the new value as its first parameter "1", sharing the
 				// child table with the variable.
 				dScope.Types.Cache.Add("1", pValue);
-				var sExec = new Executor(scope.Methods.Cache[m_Delegate]);
+				var sExec = new Executor(scope.Methods.Cache[delegateName]);
 				sExec.scope = dScope;
 				return sExec.Run();
 			}
@@ -555,11 +545,11 @@ namespace FParser.Executor
 				return null;
 			}
 		}
-		private ExecutionResult ExecuteSub(bool copyScopy,List<Expression> expression) {
+		private ExecutionResult ExecuteSub(bool copyScope,List<Expression> expression) {
 			var sScope = new Executor(expression);
-			// With copyScopy true the sub-executor works on the same scope object rather than a
+			// With copyScope true the sub-executor works on the same scope object rather than a
 			// copy.
-			if(copyScopy)
+			if(copyScope)
 				sScope.scope = this.scope;
 			return sScope.Run();
 		}
