@@ -332,9 +332,8 @@ namespace FParser.Parser
         /// The right side is parsed as a full statement, so "$a == $b + 1" compares against the
         /// whole sum.
         /// </summary>
-        private Expression parseBoolean(Expression _left)
+        private Expression parseBoolean(Expression left)
         {
-            Expression left = _left;
             Expression op = requireNext(EnumExpressionType.BOOLEAN);
             // Any operator besides the six comparisons below ends the process.
             Expression right = _parse();
@@ -416,7 +415,7 @@ namespace FParser.Parser
             {
                 // The operator's first character is cast straight to EnumOperatorType, so that
                 // enum's values must equal the operator characters.
-                EnumOperatorType operatorChar = (EnumOperatorType)(char)op.data[0]; //ugly, but works ;-)
+                EnumOperatorType operatorChar = (EnumOperatorType)op.data[0]; //ugly, but works ;-)
                 // The left operand joins the first operand on the right side, below every operator
                 // there that binds no tighter, so "1 - 2 - 3" is (1 - 2) - 3 and "2 * 3 + 4" is
                 // (2 * 3) + 4.
@@ -444,9 +443,8 @@ namespace FParser.Parser
         /// Parameters are full statements separated by commas. A closing bracket seen either as the
         /// parameter itself (empty list) or after a parameter ends the call.
         /// </summary>
-        private Expression parseCall(Expression _left)
+        private Expression parseCall(Expression left)
         {
-            Expression left = _left;
             CallExpression call;
             if(left.type == EnumExpressionType.TYPE)
             {
@@ -563,7 +561,7 @@ namespace FParser.Parser
                         return expr;
                     }
                     expr.type = EnumExpressionType.ASSIGNMENT;
-                    expr.data = '='.ToString();
+                    expr.data = "=";
                     return expr;
 
                 case EnumTokenType.COMMA :
@@ -581,13 +579,6 @@ namespace FParser.Parser
                     return expr;
 
                 case EnumTokenType.MINUS:
-                    // The peeked token is never used. Minus yields an operation the same way the
-                    // cases below do.
-                    Token prev = previewNext();
-                    expr.type = EnumExpressionType.OPERATION;
-                    expr.data = ((char)token.tokenType).ToString();
-                    return expr;
-
                 case EnumTokenType.MULTI :
                 case EnumTokenType.OR:
                 case EnumTokenType.DIV :
