@@ -13,24 +13,24 @@ namespace FParser.Executor
             switch (op)
             {
                 case EnumBooleanOperator.EQUAL:
-                    return cData(left, right) == 0;
+                    return compareValues(left, right) == 0;
                 case EnumBooleanOperator.GREATER_EQUAL:
-                    return cData(left, right) >= 0;
+                    return compareValues(left, right) >= 0;
                 case EnumBooleanOperator.GREATER:
-                    return cData(left, right) > 0;
+                    return compareValues(left, right) > 0;
                 case EnumBooleanOperator.SMALLER:
-                    return cData(left, right) < 0;
+                    return compareValues(left, right) < 0;
                 case EnumBooleanOperator.SMALLER_EQUAL:
-                    return cData(left, right) <= 0;
+                    return compareValues(left, right) <= 0;
                 case EnumBooleanOperator.NOTEQUAL:
-                    return cData(left, right) != 0;
+                    return compareValues(left, right) != 0;
             }
 
             // BOOL_OR and BOOL_AND are not handled here and always yield false.
             return false;
         }
 
-        private static int cData(string left, string right)
+        private static int compareValues(string left, string right)
         {
             // Both sides must parse, so "10" against "9" compares numerically (10 > 9) but "10"
             // against "x" compares as text.

@@ -85,29 +85,29 @@ namespace FParser.Visualization
 					data += dotApi_nodeLabel(obj, "$" + exp.data);
 					break;
 				case EnumExpressionType.CALL:
-					var exp1 = (CallExpression)exp;
-					data += dotApi_nodeLabel(obj,  exp1.Method +"()");
+					var callExp = (CallExpression)exp;
+					data += dotApi_nodeLabel(obj,  callExp.Method +"()");
 					break;
 				case EnumExpressionType.METHOD:
-					var exp2 = (MethodExpression)exp;
-					data += dotApi_nodeLabel(obj, "function " +exp2.MethodName);
+					var methodExp = (MethodExpression)exp;
+					data += dotApi_nodeLabel(obj, "function " +methodExp.MethodName);
 					// The body is drawn as its own chain starting from a fresh node linked under
 					// the function node, so an empty body still leaves a whole edge.
 					var body = getNextObject();
-					data += obj + "->" + body + "\n" + i_Export(exp2.Content, body); // Expressions
+					data += obj + "->" + body + "\n" + i_Export(methodExp.Content, body); // Expressions
 					break;
 				case EnumExpressionType.STATIC_DATA:
 					data += dotApi_nodeLabel(obj, exp.data);
 					break;
 				case EnumExpressionType.IF:
-					var exp3 = (IfExpression)exp;
+					var ifExp = (IfExpression)exp;
 					data += dotApi_nodeLabel(obj, "if");
 					var ifBody = getNextObject();
-					data += obj + " -> " + ifBody + "\n" + i_Export(exp3.Content, ifBody);
-					if (exp3.HasElse)
+					data += obj + " -> " + ifBody + "\n" + i_Export(ifExp.Content, ifBody);
+					if (ifExp.HasElse)
 					{
 						var elseBody = getNextObject();
-						data += obj + " -> " + elseBody + "\n" + i_Export(exp3.ElseContent, elseBody);
+						data += obj + " -> " + elseBody + "\n" + i_Export(ifExp.ElseContent, elseBody);
 					}
 
 					break;
@@ -116,24 +116,24 @@ namespace FParser.Visualization
 					data+=dotApi_nodeLabel(obj,"Next Step");
 					break;
 				case EnumExpressionType.WHILE:
-					var exp4 = (WhileExpression)exp;
+					var whileExp = (WhileExpression)exp;
 					// This node name is taken but never used, leaving a gap in the numbering.
-					var objExp = getNextObject();
+					getNextObject();
 					data += dotApi_nodeLabel(obj, "while");
 					var whileBody = getNextObject();
-					data += obj + " -> " + whileBody + "\n" + i_Export(exp4.Content, whileBody) + "\n";
+					data += obj + " -> " + whileBody + "\n" + i_Export(whileExp.Content, whileBody) + "\n";
 					break;
 				case EnumExpressionType.OPERATION:
-					var exp5 = (OperationExpression)exp;
-					var objLeft2 = getNextObject();
-					var objRight2 = getNextObject();
+					var opExp = (OperationExpression)exp;
+					var opLeft = getNextObject();
+					var opRight = getNextObject();
 					// The operator enum value is shown as a character, so its numeric values must
 					// be the operator symbols' character codes.
-					data += obj + " [label = \""+((char)exp5.OpType)+"\"] \n";
-					data += obj + " -> " + objLeft2 + " \n";
-					data += obj + " -> " + objRight2 + " \n";
-					data += i_ExportExpression(exp.left, objLeft2) + "\n";
-					data += i_ExportExpression(exp.right, objRight2) + "\n";
+					data += obj + " [label = \""+((char)opExp.OpType)+"\"] \n";
+					data += obj + " -> " + opLeft + " \n";
+					data += obj + " -> " + opRight + " \n";
+					data += i_ExportExpression(exp.left, opLeft) + "\n";
+					data += i_ExportExpression(exp.right, opRight) + "\n";
 					break;
 				default:
 					// Expression types without a case produce plain text that is not valid dot
