@@ -35,12 +35,12 @@ namespace FParser
 
                 // Runs if the file named by "-i" exists or, without "-i", the source file does.
                 if (args_map.ContainsKey("-i") ? File.Exists(args_map["-i"]) : File.Exists(src_file)) {
-                    List<Expression> tokens = new List<Expression>();
+                    List<Expression> expressions = new List<Expression>();
                     // With "-i" the precompiled file replaces the source; the last argument is not
                     // read as a script.
                     if (args_map.ContainsKey("-i")) {
                         if (args_map["-i"] != null) {
-                            tokens = OpCodeSerialization.DeserializeExpressions(args_map["-i"]);
+                            expressions = OpCodeSerialization.DeserializeExpressions(args_map["-i"]);
                         }
                     } else {
                         StreamReader rdr = new StreamReader(src_file);
@@ -56,13 +56,13 @@ namespace FParser
                         // Whitespace tokens are stripped before parsing.
                         List<Token> rawTokens = tkz.Tokenize(true);
                         TokenParser tp = new TokenParser(rawTokens);
-                        tokens = tp.Parse();
+                        expressions = tp.Parse();
                     }
 
                     // The graph is written in addition to running, not instead of it.
                     if (args_map.ContainsKey("-dot")) {
                         if (args_map["-dot"] != null) {
-                            DotExporter dotExporter = new DotExporter(tokens);
+                            DotExporter dotExporter = new DotExporter(expressions);
                             StreamWriter w = new StreamWriter(args_map["-dot"]);
                             w.Write(dotExporter.Export());
                             w.Close();
@@ -73,13 +73,13 @@ namespace FParser
                         // running the script.
                         if (!args_map.ContainsKey("-i")) { //not valid in "combined" use
                             if (args_map["-o"] != null) {
-                                OpCodeSerialization.SerializeExpressions(tokens, args_map["-o"]);
+                                OpCodeSerialization.SerializeExpressions(expressions, args_map["-o"]);
                                 Environment.Exit(0);
                             }
                         }
                     }
 
-                    Executor.Executor exec = new Executor.Executor(tokens);
+                    Executor.Executor exec = new Executor.Executor(expressions);
                     exec.Run();
                 } else {
                     Console.WriteLine("Error: the file " + src_file + " cannot be found.");

@@ -100,7 +100,7 @@ namespace FParser.Runtime.Libraries
 					io.Close();
 					streams.Remove(inp);
 				}
-				res.sValue = Executor.Executor.GetAnonymousType("1");
+				res.sValue = Executor.Executor.GetAnonymousType(BaseType.RETURN_TRUE);
 				return res;
 			}
 			else
@@ -143,12 +143,12 @@ namespace FParser.Runtime.Libraries
 					var f = streams[fname];
 					f.Write(contents);
 				}
-				res.sValue = Executor.Executor.GetAnonymousType("1");
+				res.sValue = Executor.Executor.GetAnonymousType(BaseType.RETURN_TRUE);
 				return res;
 			}
 			else
 			{
-				res.sValue = Executor.Executor.GetAnonymousType("0");
+				res.sValue = Executor.Executor.GetAnonymousType(BaseType.RETURN_FALSE);
 				return res;
 			}
 			
@@ -162,11 +162,11 @@ namespace FParser.Runtime.Libraries
 				if (File.Exists(input))
 				{
 					File.Delete(input);
-					res.sValue = Executor.Executor.GetAnonymousType("1");
+					res.sValue = Executor.Executor.GetAnonymousType(BaseType.RETURN_TRUE);
 					return res;
 				}
 			}
-			res.sValue = Executor.Executor.GetAnonymousType("0");
+			res.sValue = Executor.Executor.GetAnonymousType(BaseType.RETURN_FALSE);
 			return res;
 		}
 
